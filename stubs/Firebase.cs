@@ -1,0 +1,67 @@
+// Stand-in for the Firebase SDK: the dependency check and the messaging events that src/ uses.
+// There is no messaging server here, so nothing is ever received.
+using System;
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+  public enum DependencyStatus
+  {
+    Available,
+    UnavailableOther
+  }
+
+  public static class FirebaseApp
+  {
+    // Available unless a test sets it otherwise; FixDependenciesAsync makes it Available.
+    public static DependencyStatus Status = DependencyStatus.Available;
+
+    public static DependencyStatus CheckDependencies()
+    {
+      return Status;
+    }
+
+    public static Task<DependencyStatus> FixDependenciesAsync()
+    {
+      return Task.Run(() =>
+      {
+        Status = DependencyStatus.Available;
+        return Status;
+      });
+    }
+  }
+}
+
+namespace Firebase.Messaging
+{
+  public class FirebaseMessage
+  {
+    public string From { get; set; }
+  }
+
+  public class TokenReceivedEventArgs : EventArgs
+  {
+    public TokenReceivedEventArgs(string token)
+    {
+      Token = token;
+    }
+
+    public string Token { get; private set; }
+  }
+
+  public class MessageReceivedEventArgs : EventArgs
+  {
+    public MessageReceivedEventArgs(FirebaseMessage message)
+    {
+      Message = message;
+    }
+
+    public FirebaseMessage Message { get; private set; }
+  }
+
+  public static class FirebaseMessaging
+  {
+    public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+    public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+  }
+}
