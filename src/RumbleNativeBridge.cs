@@ -86,7 +86,7 @@ public class RumbleNativeBridge : MonoBehaviour
   {
     get
     {
-      return false;
+      return RumbleNativeBridgeAndroidDeviceInfoAdditions.IsPhone;
     }
   }
 
@@ -97,7 +97,7 @@ public class RumbleNativeBridge : MonoBehaviour
 
   public static float GetSystemCPUUsage()
   {
-    return Single.NaN;
+    return RumbleNativeBridgeAndroidDeviceInfoAdditions.getCPUUsage();
   }
   #endregion
 
@@ -163,6 +163,7 @@ public class RumbleNativeBridge : MonoBehaviour
 
   public static void CopyToClipboard(string copy)
   {
+    CopyTextToSystemClipboard(copy);
   }
 
   public static bool IsLowQualityDevice ()

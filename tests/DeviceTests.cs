@@ -21,6 +21,33 @@ public class DeviceTests
   }
 
   [Fact]
+  public void IsPhoneFollowsTheForcePhonePref()
+  {
+    Assert.False(RumbleNativeBridge.IsPhone);
+
+    PlayerPrefs.SetInt(RumbleNativeBridgeAndroidDeviceInfoAdditions.FORCE_PHONE_PLAYER_PREF, 1);
+    RumbleNativeBridgeAndroidDeviceInfoAdditions.MarkForcePhoneDirty();
+    Assert.True(RumbleNativeBridge.IsPhone);
+
+    PlayerPrefs.SetInt(RumbleNativeBridgeAndroidDeviceInfoAdditions.FORCE_PHONE_PLAYER_PREF, 0);
+    RumbleNativeBridgeAndroidDeviceInfoAdditions.MarkForcePhoneDirty();
+  }
+
+  [Fact]
+  public void SystemCPUUsageIsTheDevicesFigure()
+  {
+    Assert.InRange(RumbleNativeBridge.GetSystemCPUUsage(), 0f, 100f);
+  }
+
+  [Fact]
+  public void CopyToClipboardLeavesTheTextInTheClipboard()
+  {
+    RumbleNativeBridge.CopyToClipboard("invite code 42");
+
+    Assert.Equal("invite code 42", GUIUtility.systemCopyBuffer);
+  }
+
+  [Fact]
   public void GraphicQualityIsSetToFantastic()
   {
     RumbleNativeBridge.SetGraphicQualityForCurrentDevice();
