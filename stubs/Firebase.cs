@@ -1,5 +1,5 @@
 // Stand-in for the Firebase SDK: the dependency check and the messaging events that src/ uses.
-// There is no messaging server here, so nothing is ever received.
+// There is no messaging server here: DeliverMessage plays its part.
 using System;
 using System.Threading.Tasks;
 
@@ -61,7 +61,25 @@ namespace Firebase.Messaging
 
   public static class FirebaseMessaging
   {
-    public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+    // Each new handler is handed a fresh registration token, as the SDK does on registration.
+    public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+    {
+      add
+      {
+        value(null, new TokenReceivedEventArgs(Guid.NewGuid().ToString("N")));
+      }
+      remove
+      {
+      }
+    }
+
     public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+
+    // Delivers a message to the MessageReceived handlers, as the messaging server would.
+    public static void DeliverMessage(FirebaseMessage message)
+    {
+      if (MessageReceived != null)
+        MessageReceived(null, new MessageReceivedEventArgs(message));
+    }
   }
 }

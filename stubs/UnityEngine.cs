@@ -22,6 +22,22 @@ namespace UnityEngine
 
   public class GameObject : Object
   {
+    public readonly string name;
+
+    public GameObject(string name)
+    {
+      this.name = name;
+    }
+
+    // Creates the component and runs its Start, as the engine does.
+    public T AddComponent<T>() where T : Component, new()
+    {
+      T component = new T();
+      MethodInfo start = typeof(T).GetMethod("Start", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+      if (start != null)
+        start.Invoke(component, null);
+      return component;
+    }
   }
 
   public enum RuntimePlatform
