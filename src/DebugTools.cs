@@ -78,7 +78,7 @@ public static class PowerDebug
 
   public static void RuntimeAssert(bool condition, string message="Unknown Error", int ignoreDepth=1)
   {
-    Verify(condition,message,2+ignoreDepth);
+    Verify(condition,message,1+ignoreDepth);
   }
 
   public static bool Verify(bool condition, int skipFrames = 1)

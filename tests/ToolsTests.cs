@@ -33,16 +33,19 @@ public class ToolsTests
     {
       Assert.True(PowerDebug.Verify(true, "not reported"));
       Assert.False(PowerDebug.Verify(false, "broken rule"));
+      PowerDebug.RuntimeAssert(false, "broken assert");
     }
     finally
     {
       PowerDebug.OnErrorReported -= onError;
     }
 
-    var report = Assert.Single(reports);
-    Assert.Equal("broken rule", report[0]);
-    string firstLine = report[1].Split('\n')[0];
-    Assert.StartsWith("Void VerifyReportsAFailureWithTheCallersFrame() in ToolsTests.cs:", firstLine);
+    Assert.Equal(new[] { "broken rule", "broken assert" }, reports.ConvertAll(report => report[0]));
+    foreach(var report in reports)
+    {
+      string firstLine = report[1].Split('\n')[0];
+      Assert.StartsWith("Void VerifyReportsAFailureWithTheCallersFrame() in ToolsTests.cs:", firstLine);
+    }
   }
 
   [Fact]
