@@ -104,61 +104,37 @@ public class RumbleNativeBridge : MonoBehaviour
 #region Generic Queries
   public static string GetUniqueDeviceId()
   {
-    string value = "n/a";
-    return value;
+    return "n/a";
   }
 
   public static string GetChannelId()
   {
-    string value = "n/a";
-
-    value = CHANNEL_ID_AOS;
-
-    return value;
+    return CHANNEL_ID_AOS;
   }
 
   public static string GetDeviceType()
   {
-    string value = "n/a";
-
-    value = RumbleNativeBridgeAndroidDeviceInfoAdditions.getDeviceModel();
-
-    return value;
+    return RumbleNativeBridgeAndroidDeviceInfoAdditions.getDeviceModel();
   }
 
   public static string GetDeviceClass()
   {
-    string value = "n/a";
-
-    value = RumbleNativeBridgeAndroidDeviceInfoAdditions.GetDeviceClass();
-
-    return value;
+    return RumbleNativeBridgeAndroidDeviceInfoAdditions.GetDeviceClass();
   }
 
   public static string GetGameLanguage()
   {
-    string value = "n/a";
-
-    value = RumbleNativeBridgeAndroidDeviceInfoAdditions.getGameLanguage();
-
-    return value;
+    return RumbleNativeBridgeAndroidDeviceInfoAdditions.getGameLanguage();
   }
 
   public static string GetSystemLanguage()
   {
-    string value = "n/a";
-
-    value = RumbleNativeBridgeAndroidDeviceInfoAdditions.GetCurrentLocale();
-
-    return value;
+    return RumbleNativeBridgeAndroidDeviceInfoAdditions.GetCurrentLocale();
   }
 
   public static string GetBuildNumber()
   {
-    string value = "?";
-
-    value = Application.version;
-    return value;
+    return Application.version;
   }
 
   public static void CopyToClipboard(string copy)
@@ -187,11 +163,7 @@ public class RumbleNativeBridge : MonoBehaviour
 
   public static bool IsApplicationQuittable()
   {
-    bool value = false;
-
-    value = true;
-
-    return value;
+    return true;
   }
 
   public static void QuitApplication()
@@ -201,11 +173,7 @@ public class RumbleNativeBridge : MonoBehaviour
 
   public static string GetClientType()
   {
-    string value = "n/a";
-
-    value = "android";
-
-    return value;
+    return "android";
   }
 #endregion
 
@@ -291,9 +259,7 @@ public class RumbleNativeBridge : MonoBehaviour
 
   public static string DispatchMessage(string messageName, string firstParameter = null, string secondParameter = null)
   {
-    string result = null;
-
-    return result;
+    return null;
   }
 #endregion
 
