@@ -58,8 +58,7 @@ public class RumbleNativeBridgeAndroidDeviceInfoAdditions : MonoBehaviour {
     public static void SetGraphicQualityForCurrentDevice() {
         var deviceClass = GetDeviceClass();
 
-        string qualityString;
-        qualityString = "Fantastic";
+        string qualityString = "Fantastic";
 
         Debug.Log("Setting Quality Setting to "+qualityString);
         // IndexOf returns -1 when no quality level has that name, in which case the level is left
@@ -127,8 +126,8 @@ public class RumbleNativeBridgeAndroidDeviceInfoAdditions : MonoBehaviour {
     }
 
     public static void CallAndroidStaticMethod(string javaClassName, string methodName, params object[] args) {
-        using (var cls_UnityPlayer = new AndroidJavaClass(javaClassName)) {
-            cls_UnityPlayer.CallStatic(methodName, args);
+        using (var javaClass = new AndroidJavaClass(javaClassName)) {
+            javaClass.CallStatic(methodName, args);
         }
     }
 
@@ -137,29 +136,29 @@ public class RumbleNativeBridgeAndroidDeviceInfoAdditions : MonoBehaviour {
     /// fails.
     /// </summary>
     public static void CallAndroidMethod(string javaClassName, string methodName, params object[] args) {
-        using (var cls_UnityPlayer = new AndroidJavaClass(javaClassName)) {
-            using (var instance = cls_UnityPlayer.CallStatic<AndroidJavaObject>(METHOD_GETINSTANCE)) {
+        using (var javaClass = new AndroidJavaClass(javaClassName)) {
+            using (var instance = javaClass.CallStatic<AndroidJavaObject>(METHOD_GETINSTANCE)) {
                 instance.Call(methodName, args);
             }
         }
     }
 
     public static T CallAndroidStaticMethodWithReturnValue<T>(string javaClassName, string methodName, params object[] args) {
-        using (var cls_UnityPlayer = new AndroidJavaClass(javaClassName)) {
+        using (var javaClass = new AndroidJavaClass(javaClassName)) {
             // A null args array is routed to the no-argument overload, so an explicit null still
             // resolves to a call with no parameters.
             if (args == null) {
-                return cls_UnityPlayer.CallStatic<T>(methodName);
+                return javaClass.CallStatic<T>(methodName);
             }
             else {
-                return cls_UnityPlayer.CallStatic<T>(methodName, args);
+                return javaClass.CallStatic<T>(methodName, args);
             }
         }
     }
 
     public static T CallAndroidMethodWithReturnValue<T>(string javaClassName, string methodName, params object[] args) {
-        using (var cls_UnityPlayer = new AndroidJavaClass(javaClassName)) {
-            using (var instance = cls_UnityPlayer.CallStatic<AndroidJavaObject>(METHOD_GETINSTANCE)) {
+        using (var javaClass = new AndroidJavaClass(javaClassName)) {
+            using (var instance = javaClass.CallStatic<AndroidJavaObject>(METHOD_GETINSTANCE)) {
                 if (args == null) {
                     return instance.Call<T>(methodName);
                 }
@@ -204,8 +203,8 @@ public class RumbleNativeBridgeAndroidDeviceInfoAdditions : MonoBehaviour {
                     m_clientPlatformCache = PLATFORM_STRING_DESKTOP;
                     break;
                 case RuntimePlatform.IPhonePlayer:
-                    string lhwm = getDeviceHWModel().ToLowerInvariant();
-                    bool isTablet = lhwm.Contains("ipad");
+                    string lowerHWModel = getDeviceHWModel().ToLowerInvariant();
+                    bool isTablet = lowerHWModel.Contains("ipad");
                     m_clientPlatformCache = isTablet ? PLATFORM_STRING_TABLET : PLATFORM_STRING_PHONE;
                     break;
                 default:

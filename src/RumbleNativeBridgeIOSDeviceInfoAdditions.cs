@@ -127,8 +127,8 @@ public class RumbleNativeBridgeIOSDeviceInfoAdditions : MonoBehaviour {
                 case RuntimePlatform.IPhonePlayer:
                     // getDeviceHWModel returns "n/a" here, so even an iPhone build is classed as
                     // phone, never tablet.
-                    string lhwm = getDeviceHWModel().ToLowerInvariant();
-                    bool isTablet = lhwm.Contains("ipad");
+                    string lowerHWModel = getDeviceHWModel().ToLowerInvariant();
+                    bool isTablet = lowerHWModel.Contains("ipad");
                     m_clientPlatformCache = isTablet ? PLATFORM_STRING_TABLET : PLATFORM_STRING_PHONE;
                     break;
                 default:
