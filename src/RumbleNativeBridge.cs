@@ -233,7 +233,7 @@ public class RumbleNativeBridge : MonoBehaviour
   private static bool __VerifyDispatchType<T>(string messageName, string checkResult) // Called during promiscous queries only
   {
     return PowerDebug.Verify(
-      (object)checkResult is T,
+      checkResult is T,
       paramName => "Unexpected type for returned value from " + paramName,
       messageName);
   }

@@ -106,10 +106,7 @@ public class RumbleNativeBridgeIOSDeviceInfoAdditions : MonoBehaviour {
     static string m_clientPlatformCache = null;
 
     public static IOSDeviceClass GetDeviceClass() {
-#pragma warning disable 0162
-        IOSDeviceClass deviceClass = IOSDeviceClass.IPAD_AIR_2;
-#pragma warning restore 0162
-        return deviceClass;
+        return IOSDeviceClass.IPAD_AIR_2;
     }
 
     public static string getClientPlatform() {
