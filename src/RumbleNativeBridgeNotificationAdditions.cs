@@ -37,10 +37,10 @@ public class RumbleNativeBridgeNotificationAdditions : MonoBehaviour {
 			string jsonInfoString,
 			bool unscheduleExisting) {
 		if (RumbleNativeBridge.IsRealNativeAndNotEditor) {
-			var seconds = GetTimespanForUnixTimeStampUTC(fireUnixTimeStampUTC);
+			var delay = GetTimespanForUnixTimeStampUTC(fireUnixTimeStampUTC);
 			// Only the id, body, body id and delay in seconds reach native code; the other
 			// parameters are ignored on this platform.
-			RumbleNativeBridgeAndroidDeviceInfoAdditions.CallAndroidMethod(CLASS_NOTIFICATIONS, "ScheduleNotification", notificationId, alertBody, alertBodyID, seconds.TotalSeconds.ToString());
+			RumbleNativeBridgeAndroidDeviceInfoAdditions.CallAndroidMethod(CLASS_NOTIFICATIONS, "ScheduleNotification", notificationId, alertBody, alertBodyID, delay.TotalSeconds.ToString());
 		}
 	}
 
